@@ -108,6 +108,7 @@ public class SelectionMenuManager : MonoBehaviour {
 
 		if (UnLockLevel >= 19) 
 		{
+			UnLockLevel = 19;
 			PlayerPrefs.SetInt ("UnlockedLevels", 19);
 		}
 

@@ -14,6 +14,7 @@ public class VehicleControl : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
+		kph = GetComponent<RCC_CarControllerV3> ().speed;
 		kphmeter.GetComponent<Slider> ().value = kph / 100.0f;
 
 
