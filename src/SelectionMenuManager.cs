@@ -87,6 +87,8 @@ public class SelectionMenuManager : MonoBehaviour {
 
 		soundBtn[PlayerPrefs.GetInt("sound")%2].SetActive(true);
 		soundBtn[(PlayerPrefs.GetInt("sound")+1)%2].SetActive(false);
+		l = PlayerPrefs.GetInt("sound")%2;
+		ll = PlayerPrefs.GetInt("music")%2;
 
 		quality = PlayerPrefs.GetFloat("quality");
 		qualitySlider.value = quality;

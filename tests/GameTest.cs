@@ -58,7 +58,7 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.SetInt("UnlockedLevels", Math.Max(PlayerPrefs.GetInt("UnlockedLevels"), level - 1));
         Do("click Play", "wait 2.6");
         if (level > 10) Do("click Right");
-        Do("click Level" + level, "wait 1.4", "wait 4");
+        Do("click Level" + level, "wait 6");
     }
 
     protected static void Drive(int level)
