@@ -29,7 +29,12 @@ public abstract class GameTest : IDisposable
         Console.SetOut(output);
     }
 
-    public void Dispose() => Console.SetOut(console);
+    /// <summary>A script that threw fails the test, though the engine goes on as the real one does.</summary>
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        Assert.DoesNotContain("Exception:", Output);
+    }
 
     protected string Output => output.ToString();
     protected static void Launch() => Player.Start();
