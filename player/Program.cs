@@ -84,7 +84,7 @@ public static class Player
 
     /// <summary>The first active object whose name or path ends with path and that has a T (any active car tagged Player, without a path).</summary>
     static T Find<T>(string path) where T : class =>
-        Engine.All().Where(g => g.activeInHierarchy && (path == null ? g.tag == "Player" : Path(g.transform) == path || Path(g.transform).EndsWith("/" + path)))
+        Engine.All().Where(g => g.activeInHierarchy && (path == null ? g.tag == "Player" : ("/" + Path(g.transform)).EndsWith("/" + path)))
             .Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
 
     static void Show(Transform t, int depth)

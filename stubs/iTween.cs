@@ -2,7 +2,6 @@
 // seconds of scaled time; a new tween on an object replaces the one running there.
 using System;
 using System.Collections;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
