@@ -87,6 +87,10 @@ public static class Player
         Engine.All().Where(g => g.activeInHierarchy && (path == null ? g.tag == "Player" : ("/" + Path(g.transform)).EndsWith("/" + path)))
             .Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
 
+    static string Point(Vector3 p) => p.x + " " + p.y + " " + p.z;
+
+    static string Hand(Animator animator, AvatarIKGoal goal) => animator.positionWeight[(int)goal] + " at " + Point(animator.goalPosition[(int)goal]);
+
     static void Show(Transform t, int depth)
     {
         var g = t.gameObject;
@@ -96,9 +100,14 @@ public static class Player
         if (g.GetComponent<Image>() is Image image) what.Add("fill " + image.fillAmount + (image.sprite != null ? ", sprite " + image.sprite.name : ""));
         if (g.GetComponent<Slider>() is Slider slider) what.Add("value " + slider.value);
         if (g.GetComponent<Scrollbar>() is Scrollbar bar) what.Add("value " + bar.value);
-        if (g.GetComponent<AudioSource>() is AudioSource audio) what.Add("clip " + (audio.clip != null ? audio.clip.name : "none"));
+        if (g.GetComponent<Graphic>() is Graphic graphic && graphic.color.a < 1) what.Add("alpha " + graphic.color.a);
+        if (g.GetComponent<AudioSource>() is AudioSource audio) what.Add("clip " + (audio.clip != null ? audio.clip.name : "none") + (audio.enabled ? "" : ", off"));
         if (g.GetComponent<Button>() is Button button && !button.interactable) what.Add("not interactable");
         if (t.eulerAngles.z != 0) what.Add("z " + t.eulerAngles.z);
+        if (t is RectTransform rect) what.Add("at " + rect.anchoredPosition.x + " " + rect.anchoredPosition.y);
+        if (g.GetComponent<Animator>() is Animator animator)
+            what.Add("state " + (animator.state ?? "none") + ", look " + animator.lookAtWeight + " at " + Point(animator.lookAtPosition)
+                + ", left hand " + Hand(animator, AvatarIKGoal.LeftHand) + ", right hand " + Hand(animator, AvatarIKGoal.RightHand));
         Engine.Say(new string(' ', depth * 2) + g.name + (what.Count > 0 ? ": " + string.Join(", ", what) : ""));
         for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), depth + 1);
     }

@@ -75,8 +75,8 @@ public class LevelManager : MonoBehaviour
         miniMapTarget.GetComponent<bl_MiniMap>().SetTarget(cars[l]);
 
         objectiveDialoge.SetActive(true);
-        // Each case sets the timer length as minutes and seconds, plus the objective text. Most
-        // cases also turn on the car canvas, the car camera and the custom controller. Case 2
+        // Each case sets the timer length as minutes and seconds, plus the objective text. All
+        // but case 2 also turn on the car canvas, the car camera and the custom controller. Case 2
         // turns off the car canvas and camera, and PassangerControl turns them back on after the
         // pickup.
         switch (l)
@@ -116,6 +116,7 @@ public class LevelManager : MonoBehaviour
                 objectiveMsg = "Park the car in reverse position";
                 // The "Reverse" label is set only for the reverse-parking levels.
                 mode.transform.GetChild(0).gameObject.GetComponent<Text>().text = "Reverse";
+                GameManager.obj.CustomController(true);
                 break;
             case 5:
                 GameManager.obj.RCCCanvasOnOff(true);
@@ -136,6 +137,7 @@ public class LevelManager : MonoBehaviour
                 GameManager.obj.RCCCameraOnOff(true);
                 timer.GetComponent<timeReverse>().setTime(3, 0);
                 objectiveMsg = "Park the car at near garden parking lot.";
+                GameManager.obj.CustomController(true);
                 break;
             case 8:
                 GameManager.obj.RCCCanvasOnOff(true);
@@ -172,6 +174,7 @@ public class LevelManager : MonoBehaviour
                 timer.GetComponent<timeReverse>().setTime(3, 30);
                 objectiveMsg = "Unlock the parking place and Park the car in reverse";
                 mode.transform.GetChild(0).gameObject.GetComponent<Text>().text = "Reverse";
+                GameManager.obj.CustomController(true);
                 break;
             case 13:
                 GameManager.obj.RCCCanvasOnOff(true);

@@ -42,6 +42,9 @@ public class MainMenuManager : MonoBehaviour
         l = PlayerPrefs.GetInt("sound") % 2;
         ll = PlayerPrefs.GetInt("music") % 2;
 
+        quality = PlayerPrefs.GetFloat("quality");
+        qualitySlider.value = quality;
+
         no = PlayerPrefs.GetInt("UnlockedLevels");
         // Uses the same wrap at 20 as the level bar. For example, 4 unlocked levels show "5/20"
         // and a fill of 0.25. With 19 unlocked, the fill would be 0 without the override below.
@@ -141,7 +144,7 @@ public class MainMenuManager : MonoBehaviour
 
     /// <summary>
     /// timeScale is set to 0 only after one second, so the dialog sound and opening can run first.
-    /// OnYes and OnNo set it back to 1.
+    /// OnYes and OnNo set it back to 1, and OnNo cancels it if it hasn't run yet.
     /// </summary>
     public void OnExit(bool value)
     {
@@ -166,6 +169,7 @@ public class MainMenuManager : MonoBehaviour
 
     public void OnNo()
     {
+        CancelInvoke("delayForTimeScale");
         Time.timeScale = 1;
         a = 1;
         Invoke("ExitDialogueDefaultDelay", 0.3f);

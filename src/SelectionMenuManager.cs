@@ -95,6 +95,7 @@ public class SelectionMenuManager : MonoBehaviour {
 
 		a = 1;
 		Time.timeScale = 1;
+		SecreenCount = 0;
 
 		int UnLockLevel = PlayerPrefs.GetInt("UnlockedLevels");
 

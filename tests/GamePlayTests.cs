@@ -254,7 +254,7 @@ public class LevelTests : GameTest
     [Fact]
     public void ChangeControlCyclesTheControllerAndItsButtons()
     {
-        Drive(1);
+        Drive(5);
         var rcc = Get<RCC_MobileButtons>("Canvas/RCCCanvas");
         Do("click ChangeControl");
         Assert.Equal(1, rcc.controllerMode);

@@ -46,13 +46,15 @@ public class MainMenuTests : GameTest
         Do("click No", "wait 0.4");
         Assert.False(Active("Canvas/Dialoges"));
         Assert.Equal(1, Time.timeScale);
+        Do("click Quit", "wait 0.2", "click No", "wait 2");
+        Assert.Equal(1, Time.timeScale);
         Do("click Quit", "click Yes");
         Assert.True(Engine.quit);
         Assert.EndsWith("quit\n", Output);
     }
 
     [Fact]
-    public void SettingsSetTheQualityAndTheSelectionMenuReadsItBack()
+    public void SettingsSetTheQualityAndBothMenusReadItBack()
     {
         Launch();
         Do("click Settings", "slide Quality 0.8");
@@ -67,6 +69,10 @@ public class MainMenuTests : GameTest
         Assert.Equal(0.9f, PlayerPrefs.GetFloat("quality"));
         Assert.Equal(4, QualitySettings.GetQualityLevel());
         Assert.False(Active("Canvas/Setting"));
+        Do("click Back", "wait 2.5", "click Settings");
+        Assert.Equal(0.9f, Get<Slider>("Canvas/Dialoges/Setting/Quality").value);
+        Assert.Equal(0.9f, PlayerPrefs.GetFloat("quality"));
+        Assert.Equal(4, QualitySettings.GetQualityLevel());
     }
 
     [Fact]
@@ -182,6 +188,8 @@ public class SelectionMenuTests : GameTest
         Do("click Right", "click Left", "wait 0.6");
         Assert.Equal(-110, Get<RectTransform>("Canvas/Screen1").anchoredPosition.x);
         Assert.Equal(1766, Get<RectTransform>("Canvas/Screen2").anchoredPosition.x);
+        Do("click Right", "click Back", "wait 2.5", "click Play", "wait 2.6", "click Right", "wait 0.6");
+        Assert.True(Active("Canvas/Screen2"));
     }
 
     [Fact]
