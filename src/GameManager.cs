@@ -163,14 +163,15 @@ public class GameManager : MonoBehaviour
 
 
     /// <summary>
-    /// Opens the revive dialog for type "Health", "Time" or "Fuel"; the child "now" + type must
-    /// exist under WatchVideo.
+    /// Opens the revive dialog for type "Health", "Time" or "Fuel" with only that type's button; the
+    /// children "now" + each type must exist under WatchVideo.
     /// </summary>
     void watchVideoEnabler(bool v, string type)
     {
         Dialoges.SetActive(v);
         Dialoges.transform.Find("WatchVideo").gameObject.SetActive(v);
-        Dialoges.transform.Find("WatchVideo").Find("now"+ type).gameObject.SetActive(true);
+        foreach (string t in new string[] { "Health", "Time", "Fuel" })
+            Dialoges.transform.Find("WatchVideo").Find("now" + t).gameObject.SetActive(t == type);
         Dialoges.transform.Find("WatchVideo").Find("msg").gameObject.GetComponent<Text>().text = "Revive Your "+ type;
     }
     public static bool timerRevive;
@@ -402,8 +403,6 @@ public class GameManager : MonoBehaviour
             GetComponent<AudioSource>().PlayOneShot(ButtonSound);
         }
         Time.timeScale = 1;
-        // This click sound plays again even when music is off.
-        GetComponent<AudioSource>().PlayOneShot(ButtonSound);
         // Advances the stored level index; the GamePlay scene reads it on Start.
         PlayerPrefs.SetInt("LevelNo", (PlayerPrefs.GetInt("LevelNo") + 1));
         loading.SetActive(true);

@@ -245,14 +245,15 @@ public class LevelManager : MonoBehaviour
     Vector3 temp;
 
     /// <summary>
-    /// While fuelstart is set, fuel grows every frame by a fixed 0.001 plus speed divided by 1000.
-    /// At 60 kph that is 0.061 per frame. The amount per second therefore depends on frame rate.
+    /// While fuelstart is set, fuel grows by a fixed 0.001 plus speed divided by 1000 for each
+    /// 1/60 s of real time, so at 60 kph that is 3.66 per second whatever the frame rate. Real time
+    /// goes on while the game is paused, and so does fuel use.
     /// </summary>
     void Update()
     {
         if (fuelstart == true)
         {
-            GameManager.fuel += 0.001f + VehicleControl.kph / 1000f;
+            GameManager.fuel += (0.001f + VehicleControl.kph / 1000f) * Time.unscaledDeltaTime * 60f;
             temp = fuelneedle.transform.eulerAngles;
             // The fuel value is used directly as the needle's z angle in degrees.
             temp.z = GameManager.fuel;
@@ -296,7 +297,7 @@ public class LevelManager : MonoBehaviour
 
     /// <summary>
     /// The parameter hides the field of the same name. Times are set per the level index passed in,
-    /// and the countdown starts at once. Level 4 gets 3:30 here, while Start gives it 3:00.
+    /// and the countdown starts at once. Each level gets the same time as in Start.
     /// </summary>
     public void setTime(int l)
     {
@@ -315,7 +316,7 @@ public class LevelManager : MonoBehaviour
                 timer.GetComponent<timeReverse>().setTime(2, 10);
                 break;
             case 4:
-                timer.GetComponent<timeReverse>().setTime(3, 30);
+                timer.GetComponent<timeReverse>().setTime(3, 0);
                 break;
             case 5:
                 timer.GetComponent<timeReverse>().setTime(2, 0);

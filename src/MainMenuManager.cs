@@ -65,11 +65,12 @@ public class MainMenuManager : MonoBehaviour
 
     void Update()
     {
-        // a is set to 1 in Start and in OnNo, so Escape opens the exit dialog on every frame it is
-        // held.
+        // a is set to 1 in Start and in OnNo, so Escape opens the exit dialog once until No is
+        // clicked.
         if (Input.GetKey(KeyCode.Escape) == true && a == 1)
         {
             OnExit(true);
+            a = 2;
         }
 
         // The quality is applied only while the "Setting" object is active. Slider values up to

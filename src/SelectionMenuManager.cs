@@ -351,7 +351,7 @@ public class SelectionMenuManager : MonoBehaviour {
 
 	public void rateUs()
 	{
-		if (PlayerPrefs.GetInt ("music") == 1) 
+		if (PlayerPrefs.GetInt ("music") != 1) 
 		{
 			Camera.main.GetComponent<AudioSource> ().PlayOneShot (ButtonSound);
 		}
@@ -360,7 +360,7 @@ public class SelectionMenuManager : MonoBehaviour {
 
 	public void moreGame()
 	{
-		if (PlayerPrefs.GetInt ("music") == 1) 
+		if (PlayerPrefs.GetInt ("music") != 1) 
 		{
 			Camera.main.GetComponent<AudioSource> ().PlayOneShot (ButtonSound);
 		}

@@ -75,6 +75,8 @@ public class timeReverse : MonoBehaviour {
 	}
 
 	public void reStart(){
+		b = 1;
+		a = 1;
 		this.CancelInvoke ("timeStart");
 		minutes = minutesBackup;
 		seconds = secondsBackup;
@@ -94,6 +96,7 @@ public class timeReverse : MonoBehaviour {
 
 	public void resume(){
 		Stop = false;
+		this.InvokeRepeating ("timeStart", 0.5f, 1);
 	}
 
 	public void reset(){

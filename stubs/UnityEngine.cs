@@ -293,7 +293,7 @@ namespace UnityEngine
         public static void Frame()
         {
             frame++;
-            Time.realtimeSinceStartup += 1 / 60f;
+            Time.realtimeSinceStartup += Time.unscaledDeltaTime = 1 / 60f;
             Time.deltaTime = Time.timeScale / 60f;
             Time.time += Time.deltaTime;
             List<MonoBehaviour> fresh;
@@ -356,6 +356,7 @@ namespace UnityEngine
     {
         public static float timeScale = 1;
         public static float deltaTime { get; internal set; }
+        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
     }

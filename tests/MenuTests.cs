@@ -39,8 +39,9 @@ public class MainMenuTests : GameTest
     public void ExitDialogOpensOnEscapeClosesOnNoAndQuitsOnYes()
     {
         Launch();
-        Do("key Escape");
+        Do("key Escape", "key Escape");
         Assert.True(Active("Canvas/Dialoges/Exit"));
+        Assert.Single(Output.Split('\n'), l => l == "sound dialog");
         Do("wait 1.1");
         Assert.Equal(0, Time.timeScale);
         Do("click No", "wait 0.4");
