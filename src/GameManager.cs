@@ -145,9 +145,9 @@ public class GameManager : MonoBehaviour
 
         if(timerRevive)
         {
-            // Drains the countdown by 0.007 per frame, about 143 frames from full, so its real
-            // duration depends on frame rate, not on time scale.
-            Dialoges.transform.Find("WatchVideo").Find("filler").gameObject.GetComponent<Image>().fillAmount -= 0.007f;
+            // Drains the countdown by 0.007 for each 1/60 s of real time, so it empties in about
+            // 2.4 s whatever the frame rate or time scale.
+            Dialoges.transform.Find("WatchVideo").Find("filler").gameObject.GetComponent<Image>().fillAmount -= 0.007f * Time.unscaledDeltaTime * 60f;
         }
 
         // Exact comparison with 0 relies on Image clamping fillAmount at 0 once the subtraction
