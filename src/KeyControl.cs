@@ -27,16 +27,16 @@ public class KeyControl : MonoBehaviour
             GetComponent<bl_MiniMapItem>().Icon = null;
             GetComponent<bl_MiniMapItem>().enabled = false;
             Camera.SetActive(true);
-            Invoke("dekha", 1);
+            Invoke("openGate", 1);
         }
     }
-    void dekha()
+    void openGate()
     {
         toOpen.SetActive(true);
         toClose.SetActive(false);
-        Invoke("dekha_liya", 1);
+        Invoke("showMessage", 1);
     }
-    void dekha_liya()
+    void showMessage()
     {
         messageDialouge.SetActive(true);
         // The dialog appears with time frozen; only getBack resumes it.
