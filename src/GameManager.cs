@@ -15,7 +15,7 @@ public class GameManager : MonoBehaviour
     public static GameManager obj = null;
     public LevelManager lm;    
     public static float health, fuel;
-    private bool isFailed, isComplete, isSarayCheck, ishealthCheck, isTimeCheck, isFuelCheck;
+    private bool isFailed, isComplete, canRevive, ishealthCheck, isTimeCheck, isFuelCheck;
     public GameObject Dialoges, healthBar, timer, RCCCamera, RCCCanvas, fade, fadeRed, loading;
     public GameObject novidDialoge;
     public AudioClip ButtonSound, DialogeSound;
@@ -65,7 +65,7 @@ public class GameManager : MonoBehaviour
         // The level stays frozen until something sets the time scale back to 1.
         Time.timeScale = 0;
         isComplete = isFailed = ishealthCheck = isTimeCheck = isFuelCheck = false;
-        isSarayCheck = true;
+        canRevive = true;
 
         health = 100;
         // Fuel counts upward toward the 450 limit checked in Update, so 270 is the starting
@@ -113,30 +113,30 @@ public class GameManager : MonoBehaviour
 
 
         healthMethod();
-        // Health, time and fuel share one revive: isSarayCheck plus the three flags allow only the
+        // Health, time and fuel share one revive: canRevive plus the three flags allow only the
         // first condition met to open the dialog, and the others stay blocked until a revive or
         // failure.
-        if (health <= 0 && isSarayCheck && !ishealthCheck && !isTimeCheck && !isFuelCheck)
+        if (health <= 0 && canRevive && !ishealthCheck && !isTimeCheck && !isFuelCheck)
         {
-            isSarayCheck = false;
+            canRevive = false;
             health = 0;
             watchVideoEnabler(true, "Health");
             timerRevive = true;
             ishealthCheck = true;
         }
 
-        if (timer.GetComponent<timeReverse>().isEnd() && isSarayCheck && !ishealthCheck && !isTimeCheck && !isFuelCheck)
+        if (timer.GetComponent<timeReverse>().isEnd() && canRevive && !ishealthCheck && !isTimeCheck && !isFuelCheck)
         {
-            isSarayCheck = false;
+            canRevive = false;
             watchVideoEnabler(true, "Time");
             timerRevive = true;
             isTimeCheck = true;
         }
 
         // Fuel is clamped to 450 so the bar cannot pass the limit while the dialog is open.
-        if (fuel >= 450 && isSarayCheck && isSarayCheck && !ishealthCheck && !isTimeCheck && !isFuelCheck)
+        if (fuel >= 450 && canRevive && !ishealthCheck && !isTimeCheck && !isFuelCheck)
         {
-            isSarayCheck = false;
+            canRevive = false;
             fuel = 450;
             watchVideoEnabler(true, "Fuel");
             timerRevive = true;
@@ -190,7 +190,7 @@ public class GameManager : MonoBehaviour
                 health = 100;
                 healthMethod();
                 timerRevive = false;
-                isSarayCheck = true;
+                canRevive = true;
                 ishealthCheck = false;
                 isFuelCheck = false;
                 isTimeCheck = false;
@@ -199,7 +199,7 @@ public class GameManager : MonoBehaviour
                 // Resets the level timer through the level manager using the current level number.
                 lm.setTime(l);
                 timerRevive = false;
-                isSarayCheck = true;
+                canRevive = true;
                 ishealthCheck = false;
                 isFuelCheck = false;
                 isTimeCheck = false;
@@ -207,7 +207,7 @@ public class GameManager : MonoBehaviour
             case "fuel":
                 fuel = 270;
                 timerRevive = false;
-                isSarayCheck = true;
+                canRevive = true;
                 ishealthCheck = false;
                 isFuelCheck = false;
                 isTimeCheck = false;
