@@ -19,7 +19,7 @@ public class GameManager : MonoBehaviour
     public GameObject Dialoges, healthBar, timer, RCCCamera, RCCCanvas, fade, fadeRed, loading;
     public GameObject novidDialoge;
     public AudioClip ButtonSound, DialogeSound;
-    private int l, ul, a = 1;
+    private int level, unlockedLevels, a = 1;
     public Scrollbar gearBox;
     public Sprite d, n, r;
     public static int gear;
@@ -72,13 +72,13 @@ public class GameManager : MonoBehaviour
         // reading, not a full tank.
         fuel = 270;
         CustomController(false);
-        l = PlayerPrefs.GetInt("LevelNo");
-        ul = PlayerPrefs.GetInt("UnlockedLevels");
+        level = PlayerPrefs.GetInt("LevelNo");
+        unlockedLevels = PlayerPrefs.GetInt("UnlockedLevels");
         a = 1;
         music = PlayerPrefs.GetInt("music");
         sound = PlayerPrefs.GetInt("sound");
     }
-    AudioSource[] s;
+    AudioSource[] audioSources;
     int music, sound;
     int i;
     // Update is called once per frame
@@ -100,13 +100,13 @@ public class GameManager : MonoBehaviour
         }
 
         // Every audio source in the scene is searched for each frame.
-        s = GameObject.FindObjectsOfType<AudioSource>();
-        if (sound == 1 && i<s.Length)
+        audioSources = GameObject.FindObjectsOfType<AudioSource>();
+        if (sound == 1 && i<audioSources.Length)
         {
             i = 0;
-            while (i < s.Length)
+            while (i < audioSources.Length)
             {
-                s[i].GetComponent<AudioSource>().clip = null;
+                audioSources[i].GetComponent<AudioSource>().clip = null;
                 i++;
             }
         }
@@ -197,7 +197,7 @@ public class GameManager : MonoBehaviour
                 break;
             case "time":
                 // Resets the level timer through the level manager using the current level number.
-                lm.setTime(l);
+                lm.setTime(level);
                 timerRevive = false;
                 canRevive = true;
                 ishealthCheck = false;
@@ -251,22 +251,22 @@ public class GameManager : MonoBehaviour
             Dialoges.SetActive(v);
             // Level index 19 is the last level: it gets the final dialog and unlocks nothing
             // further.
-            if (l == 19)
+            if (level == 19)
             {
                 Dialoges.transform.Find("LevelCompleteFinal").gameObject.SetActive(v);
-                Dialoges.transform.Find("LevelCompleteFinal").Find("t").Find("level").gameObject.GetComponent<Text>().text = "Level " + (l + 1) + ": Well Played";
+                Dialoges.transform.Find("LevelCompleteFinal").Find("t").Find("level").gameObject.GetComponent<Text>().text = "Level " + (level + 1) + ": Well Played";
 
             }
             else
             {
                 Dialoges.transform.Find("LevelComplete").gameObject.SetActive(v);
-                Dialoges.transform.Find("LevelComplete").Find("t").Find("level").gameObject.GetComponent<Text>().text = "Level " + (l + 1) + ": Well Played";
+                Dialoges.transform.Find("LevelComplete").Find("t").Find("level").gameObject.GetComponent<Text>().text = "Level " + (level + 1) + ": Well Played";
             }
             // Unlocks the next level only when playing the highest unlocked one, so replaying
             // earlier levels never changes progress.
-            if (ul == l && l != 19)
+            if (unlockedLevels == level && level != 19)
             {
-                PlayerPrefs.SetInt("UnlockedLevels", ul + 1);
+                PlayerPrefs.SetInt("UnlockedLevels", unlockedLevels + 1);
             }
             Time.timeScale = 0;
             a++;
@@ -287,7 +287,7 @@ public class GameManager : MonoBehaviour
             }
             Dialoges.SetActive(v);
             Dialoges.transform.Find("LevelFailed").gameObject.SetActive(v);
-            Dialoges.transform.Find("LevelFailed").Find("t").Find("level").gameObject.GetComponent<Text>().text = "Level " + (l + 1) + ": Bad Luck";
+            Dialoges.transform.Find("LevelFailed").Find("t").Find("level").gameObject.GetComponent<Text>().text = "Level " + (level + 1) + ": Bad Luck";
             Time.timeScale = 0;
             a++;
 
@@ -357,7 +357,7 @@ public class GameManager : MonoBehaviour
         }
         Dialoges.SetActive(true);
         Dialoges.transform.Find("PauseD").gameObject.SetActive(true);
-        Dialoges.transform.Find("PauseD").Find("t").Find("level").gameObject.GetComponent<Text>().text = "Level " + (l + 1) + ": Playing";
+        Dialoges.transform.Find("PauseD").Find("t").Find("level").gameObject.GetComponent<Text>().text = "Level " + (level + 1) + ": Playing";
         Dialoges.transform.Find("PauseD").Find("msg").gameObject.GetComponent<Text>().text = ""+LevelManager.objectiveMsg;
         Time.timeScale = 0;
     }

@@ -30,7 +30,7 @@ public class LevelManager : MonoBehaviour
 
     public GameObject fuelneedle;
 
-    int l;
+    int level;
     /// <summary>
     /// Static flag that gates fuel use in Update. Start clears it and onCloseObjective sets it, so
     /// fuel is never used while the objective dialog is open.
@@ -49,7 +49,7 @@ public class LevelManager : MonoBehaviour
 
     void eng()
     {
-        cars[l].GetComponent<RCC_CarControllerV3>().canControl = false;
+        cars[level].GetComponent<RCC_CarControllerV3>().canControl = false;
     }
 
     /// <summary>
@@ -59,27 +59,27 @@ public class LevelManager : MonoBehaviour
     void Start()
     {
         fuelstart = false;
-        l = PlayerPrefs.GetInt("LevelNo");
+        level = PlayerPrefs.GetInt("LevelNo");
         // The progress fraction wraps at 20. For example, level index 4 gives 5/20 = 0.25, but
         // index 19 gives 20 % 20 = 0.
-        levelno.transform.GetChild(0).transform.GetChild(0).gameObject.GetComponent<Image>().fillAmount = ((l + 1) % 20) / 20f;
+        levelno.transform.GetChild(0).transform.GetChild(0).gameObject.GetComponent<Image>().fillAmount = ((level + 1) % 20) / 20f;
         // Index 19 would otherwise show an empty bar, so the bar is forced to full here.
-        if (l == 19)
+        if (level == 19)
         {
             levelno.transform.GetChild(0).transform.GetChild(0).gameObject.GetComponent<Image>().fillAmount = 1f;
         }
-        levelno.transform.GetChild(0).transform.GetChild(0).transform.GetChild(l).gameObject.SetActive(true);
-        levels.transform.GetChild(l).gameObject.SetActive(true);
+        levelno.transform.GetChild(0).transform.GetChild(0).transform.GetChild(level).gameObject.SetActive(true);
+        levels.transform.GetChild(level).gameObject.SetActive(true);
 
-        RCCCamera.GetComponent<RCC_Camera>().SetPlayerCar(cars[l]);
-        miniMapTarget.GetComponent<bl_MiniMap>().SetTarget(cars[l]);
+        RCCCamera.GetComponent<RCC_Camera>().SetPlayerCar(cars[level]);
+        miniMapTarget.GetComponent<bl_MiniMap>().SetTarget(cars[level]);
 
         objectiveDialoge.SetActive(true);
         // Each case sets the timer length as minutes and seconds, plus the objective text. All
         // but case 2 also turn on the car canvas, the car camera and the custom controller. Case 2
         // turns off the car canvas and camera, and PassangerControl turns them back on after the
         // pickup.
-        switch (l)
+        switch (level)
         {
             case 0:
                 GameManager.obj.RCCCanvasOnOff(true);
@@ -299,9 +299,9 @@ public class LevelManager : MonoBehaviour
     /// The parameter hides the field of the same name. Times are set per the level index passed in,
     /// and the countdown starts at once. Each level gets the same time as in Start.
     /// </summary>
-    public void setTime(int l)
+    public void setTime(int level)
     {
-        switch (l)
+        switch (level)
         {
             case 0:
                 timer.GetComponent<timeReverse>().setTime(1, 30);
