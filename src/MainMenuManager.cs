@@ -21,11 +21,11 @@ public class MainMenuManager : MonoBehaviour
     float quality;
 
 
-    int l = 0;
-    int ll = 0;
+    int soundToggleCount = 0;
+    int musicToggleCount = 0;
 
     int a = 1;
-    int no;
+    int unlockedLevels;
 
     void Start()
     {
@@ -39,18 +39,18 @@ public class MainMenuManager : MonoBehaviour
 
         // These counters keep the parity of the stored flags. The toggle methods below rely on
         // that parity.
-        l = PlayerPrefs.GetInt("sound") % 2;
-        ll = PlayerPrefs.GetInt("music") % 2;
+        soundToggleCount = PlayerPrefs.GetInt("sound") % 2;
+        musicToggleCount = PlayerPrefs.GetInt("music") % 2;
 
         quality = PlayerPrefs.GetFloat("quality");
         qualitySlider.value = quality;
 
-        no = PlayerPrefs.GetInt("UnlockedLevels");
+        unlockedLevels = PlayerPrefs.GetInt("UnlockedLevels");
         // Uses the same wrap at 20 as the level bar. For example, 4 unlocked levels show "5/20"
         // and a fill of 0.25. With 19 unlocked, the fill would be 0 without the override below.
-        topBar.transform.GetChild(0).gameObject.GetComponent<Image>().fillAmount = ((no + 1) % 20) / 20f;
-        topBar.transform.GetChild(0).transform.GetChild(0).gameObject.GetComponent<Text>().text = (no + 1) + "/" + 20;
-        if (no == 19)
+        topBar.transform.GetChild(0).gameObject.GetComponent<Image>().fillAmount = ((unlockedLevels + 1) % 20) / 20f;
+        topBar.transform.GetChild(0).transform.GetChild(0).gameObject.GetComponent<Text>().text = (unlockedLevels + 1) + "/" + 20;
+        if (unlockedLevels == 19)
         {
             topBar.transform.GetChild(0).gameObject.GetComponent<Image>().fillAmount = 1;
         }
@@ -214,22 +214,22 @@ public class MainMenuManager : MonoBehaviour
 
     /// <summary>
     /// Each call flips the stored flag and swaps which button of the pair is shown. Only the parity
-    /// of l matters.
+    /// of soundToggleCount and musicToggleCount matters.
     /// </summary>
     public void soundOnOff()
     {
-        soundBtn[l % 2].SetActive(false);
-        soundBtn[(l + 1) % 2].SetActive(true);
-        PlayerPrefs.SetInt("sound", (l + 1) % 2);
-        l++;
+        soundBtn[soundToggleCount % 2].SetActive(false);
+        soundBtn[(soundToggleCount + 1) % 2].SetActive(true);
+        PlayerPrefs.SetInt("sound", (soundToggleCount + 1) % 2);
+        soundToggleCount++;
     }
 
     public void musicOnOff()
     {
-        musicBtn[ll % 2].SetActive(false);
-        musicBtn[(ll + 1) % 2].SetActive(true);
-        PlayerPrefs.SetInt("music", (ll + 1) % 2);
-        ll++;
+        musicBtn[musicToggleCount % 2].SetActive(false);
+        musicBtn[(musicToggleCount + 1) % 2].SetActive(true);
+        PlayerPrefs.SetInt("music", (musicToggleCount + 1) % 2);
+        musicToggleCount++;
         // Enables or disables the menu music to match the new flag: 1 turns it off.
         if (PlayerPrefs.GetInt("music") == 1)
             Camera.main.GetComponent<AudioSource>().enabled = false;

@@ -74,8 +74,8 @@ public class SelectionMenuManager : MonoBehaviour {
 	public Slider qualitySlider;
 	float quality;
 	int count;
-	int l;
-	int ll;
+	int soundToggleCount;
+	int musicToggleCount;
 
 	void Start()
 	{
@@ -87,8 +87,8 @@ public class SelectionMenuManager : MonoBehaviour {
 
 		soundBtn[PlayerPrefs.GetInt("sound")%2].SetActive(true);
 		soundBtn[(PlayerPrefs.GetInt("sound")+1)%2].SetActive(false);
-		l = PlayerPrefs.GetInt("sound")%2;
-		ll = PlayerPrefs.GetInt("music")%2;
+		soundToggleCount = PlayerPrefs.GetInt("sound")%2;
+		musicToggleCount = PlayerPrefs.GetInt("music")%2;
 
 		quality = PlayerPrefs.GetFloat("quality");
 		qualitySlider.value = quality;
@@ -226,15 +226,15 @@ public class SelectionMenuManager : MonoBehaviour {
 
 	public void OnVideoReward()
 	{
-		int LockedLevels = PlayerPrefs.GetInt ("UnlockedLevels");
+		int UnLockLevel = PlayerPrefs.GetInt ("UnlockedLevels");
 
-		if (LockedLevels < 19) 
+		if (UnLockLevel < 19) 
 		{
-			LockedLevels = LockedLevels + 1;
-			levels [LockedLevels].transform.Find ("Lock").gameObject.SetActive (false);
-			levels [LockedLevels].transform.Find ("wv").gameObject.SetActive (false);
-			PlayerPrefs.SetInt ("UnlockedLevels",LockedLevels);
-			int goTo=LockedLevels + 1;
+			UnLockLevel = UnLockLevel + 1;
+			levels [UnLockLevel].transform.Find ("Lock").gameObject.SetActive (false);
+			levels [UnLockLevel].transform.Find ("wv").gameObject.SetActive (false);
+			PlayerPrefs.SetInt ("UnlockedLevels",UnLockLevel);
+			int goTo=UnLockLevel + 1;
 			if (goTo <= 19) 
 			{
 				levels [goTo].transform.Find ("wv").gameObject.SetActive (true);
@@ -327,18 +327,18 @@ public class SelectionMenuManager : MonoBehaviour {
 
 	public void soundOnOff()
 	{
-		soundBtn [l % 2].SetActive (false);
-		soundBtn [(l + 1) % 2].SetActive (true);
-		PlayerPrefs.SetInt ("sound", (l + 1) % 2);
-		l++;
+		soundBtn [soundToggleCount % 2].SetActive (false);
+		soundBtn [(soundToggleCount + 1) % 2].SetActive (true);
+		PlayerPrefs.SetInt ("sound", (soundToggleCount + 1) % 2);
+		soundToggleCount++;
 	}
 
 	public void musicOnOff()
 	{
-		musicBtn [ll % 2].SetActive (false);
-		musicBtn [(ll + 1) % 2].SetActive (true);
-		PlayerPrefs.SetInt ("music", (ll + 1) % 2);
-		ll++;
+		musicBtn [musicToggleCount % 2].SetActive (false);
+		musicBtn [(musicToggleCount + 1) % 2].SetActive (true);
+		PlayerPrefs.SetInt ("music", (musicToggleCount + 1) % 2);
+		musicToggleCount++;
 		if (PlayerPrefs.GetInt ("music") == 1) 
 		{
 			Camera.main.GetComponent<AudioSource> ().enabled = false;
