@@ -75,11 +75,11 @@ public class S_AdsSetting : MonoBehaviour {
 		print (Ban_Pos + ".....");
 		if (Ban_Pos == Banner_Pos.Top) 
 		{
-			return "Top".ToString();
+			return "Top";
 		} 
 		else if(Ban_Pos == Banner_Pos.Bottom)
 		{
-			return "Bottom".ToString();
+			return "Bottom";
 		}
 
 		return string.Empty;
