@@ -130,9 +130,9 @@ public class timeReverse : MonoBehaviour {
 		}
 
 		if (getSecond () < 30 && getMinute() == 0) {
-			Color newCoul = this.GetComponent<Text> ().color;
-			newCoul.a = 0;
-			GetComponent<Text> ().color = newCoul;
+			Color newColor = this.GetComponent<Text> ().color;
+			newColor.a = 0;
+			GetComponent<Text> ().color = newColor;
 			Invoke ("fade", 0.3f);
 		} 
 
@@ -141,9 +141,9 @@ public class timeReverse : MonoBehaviour {
 
 	void fade()
 	{
-		Color newCoul = this.GetComponent<Text> ().color;
-		newCoul.a = 1;
-		GetComponent<Text> ().color =newCoul ;
+		Color newColor = this.GetComponent<Text> ().color;
+		newColor.a = 1;
+		GetComponent<Text> ().color =newColor ;
 	}
 
 
