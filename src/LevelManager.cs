@@ -44,10 +44,10 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public void onEngine()
     {
-        Invoke("eng", 1f);
+        Invoke("engineOff", 1f);
     }
 
-    void eng()
+    void engineOff()
     {
         cars[level].GetComponent<RCC_CarControllerV3>().canControl = false;
     }
@@ -232,7 +232,7 @@ public class LevelManager : MonoBehaviour
 
         // The objective is typed into the dialog one character at a time, using the message chosen
         // above.
-        StartCoroutine(MyText1(objectiveMsg));
+        StartCoroutine(TypeObjective(objectiveMsg));
 
         // The fuel needle always starts at a z rotation of 270 degrees, whatever angle it had in
         // the scene.
@@ -279,7 +279,7 @@ public class LevelManager : MonoBehaviour
     /// Realtime waits keep the typing going even when timeScale is 0. At 0.07 s per character, a
     /// 40-character message takes 2.8 s.
     /// </summary>
-    IEnumerator MyText1(string objectiveText)
+    IEnumerator TypeObjective(string objectiveText)
     {
         for (int i = 0; i < objectiveText.Length; i++)
         {
